@@ -337,11 +337,10 @@ public class CharControl : MonoBehaviour {
             statsStr += "\n\nFinal Score: " + Convert.ToString (score) + " (NOT RANKED)";
         }
 
-        // checkHighScore is called again in the else branch, so any side effect it has may run
-        // twice for a ranked run that is not a new record.
-        if (gm.checkHighScore (score) && !gm.sandBox) {
+        // Sandbox is tested first so only ranked runs are checked and saved as the high score.
+        if (!gm.sandBox && gm.checkHighScore (score)) {
             statsStr += "\nHigh Score: " + Convert.ToString (score) + " (NEW RECORD)";
-        } else if (!gm.checkHighScore (score) && !gm.sandBox) {
+        } else if (!gm.sandBox && !gm.checkHighScore (score)) {
             statsStr += "\nHigh Score: " + Convert.ToString (PlayerPrefs.GetFloat ("Highscore"));
         }
 
@@ -372,7 +371,7 @@ public class CharControl : MonoBehaviour {
         {
             // Score is scaled by 100 and truncated to an integer before reporting, so 1082.5 is
             // sent as 108250; the int cast overflows for scores above about 21 million.
-            Social.ReportScore ((long)(int)(score*100), "LEADERBOARD_ID", success =>
+            Social.ReportScore ((long)(int)(score*100), GooglePlayManager.LeaderBoardID, success =>
             {
                 OnAction("Leaderboard Update:", success);
             });
