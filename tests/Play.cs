@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,6 +27,12 @@ static class Play
 	public static CharControl Player => GameObject.Find("Character").GetComponent<CharControl>();
 
 	public static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+	public static Animator Anim(string name) => GameObject.Find(name).GetComponent<Animator>();
+
+	public static EnemyControl[] Enemies() => GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<EnemyControl>()).ToArray();
+
+	public static string Sound() => GameObject.Find("Audio Source").GetComponent<AudioSource>().playing.name;
 
 	public static bool Until(Func<bool> done, float seconds)
 	{
