@@ -627,19 +627,7 @@ namespace UnityEngine.UI
 		private float current;
 		public Events.UnityEvent<float> onValueChanged = new Events.UnityEvent<float>();
 
-		// A new value raises the change event, as a scene's wiring hears it.
-		public float value
-		{
-			get => current;
-			set
-			{
-				if (current != value)
-				{
-					current = value;
-					onValueChanged.Invoke(value);
-				}
-			}
-		}
+		public float value { get => current; set => onValueChanged.Change(ref current, value); }
 	}
 
 	public class Toggle : Component
@@ -647,18 +635,7 @@ namespace UnityEngine.UI
 		private bool on;
 		public Events.UnityEvent<bool> onValueChanged = new Events.UnityEvent<bool>();
 
-		public bool isOn
-		{
-			get => on;
-			set
-			{
-				if (on != value)
-				{
-					on = value;
-					onValueChanged.Invoke(value);
-				}
-			}
-		}
+		public bool isOn { get => on; set => onValueChanged.Change(ref on, value); }
 	}
 }
 
@@ -670,6 +647,16 @@ namespace UnityEngine.Events
 
 		public void AddListener(Action<T> call) => listeners += call;
 		public void Invoke(T value) => listeners?.Invoke(value);
+
+		// A new value raises the event, as a scene's wiring hears it.
+		internal void Change(ref T field, T value)
+		{
+			if (!EqualityComparer<T>.Default.Equals(field, value))
+			{
+				field = value;
+				Invoke(value);
+			}
+		}
 	}
 }
 
