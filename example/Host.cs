@@ -19,6 +19,7 @@ public static class Host
 	public const float Step = 0.02f;
 	// Units a walking robot goes in a second.
 	const float WalkSpeed = 2;
+	const string Usage = "Commands: click NAME, press NAME, release NAME, slide NAME VALUE, toggle NAME, wait SECONDS, show";
 
 	// What each button's click calls, as the scene wires it.
 	static readonly Dictionary<string, Action> clicks = new Dictionary<string, Action>();
@@ -27,7 +28,7 @@ public static class Host
 	public static void Main()
 	{
 		Start(Environment.TickCount);
-		Console.WriteLine("Commands: click NAME, press NAME, release NAME, slide NAME VALUE, toggle NAME, wait SECONDS, show");
+		Console.WriteLine(Usage);
 		Console.Write(Show());
 		Run(Console.In, Console.Out);
 	}
@@ -73,7 +74,7 @@ public static class Host
 			}
 			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
 			{
-				output.WriteLine("Commands: click NAME, press NAME, release NAME, slide NAME VALUE, toggle NAME, wait SECONDS, show");
+				output.WriteLine(Usage);
 			}
 		}
 	}

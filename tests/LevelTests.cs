@@ -62,22 +62,16 @@ public class LevelTests
 	public void PistolFiresOncePerPressRifleWhileHeldAndEmptyGunsDryFire()
 	{
 		var gm = Play.Level();
-		Host.Press("Fire_Button");
-		Host.Wait(0.5f);
-		Host.Release("Fire_Button");
+		Play.Hold("Fire_Button", 0.5f);
 		Assert.Equal(1, gm.bulletsFired);
 		Assert.Equal("9 / 10", Play.Text("Ammo"));
 
 		Host.Click("Switch_Button");
-		Host.Press("Fire_Button");
-		Host.Wait(0.5f);
-		Host.Release("Fire_Button");
+		Play.Hold("Fire_Button", 0.5f);
 		Assert.InRange(gm.bulletsFired, 6, 8);
 		Assert.Equal(31 - gm.bulletsFired + " / 30", Play.Text("Ammo"));
 
-		Host.Press("Fire_Button");
-		Host.Wait(3);
-		Host.Release("Fire_Button");
+		Play.Hold("Fire_Button", 3);
 		Assert.Equal(31, gm.bulletsFired);
 		Assert.Equal("0 / 30", Play.Text("Ammo"));
 		Assert.Equal("dryFireSound", Play.Sound());
@@ -90,8 +84,7 @@ public class LevelTests
 		var gm = Play.Level();
 		Assert.True(Play.Until(() => Play.Enemies().Any(e => e.transform.position.x > 10), 20));
 		var bot = Play.Enemies().Single(e => e.transform.position.x > 10);
-		Host.Press("Fire_Button");
-		Host.Release("Fire_Button");
+		Play.Hold("Fire_Button");
 		Host.Wait(1);
 		Assert.Equal(63 - 25, bot.health);
 
@@ -112,8 +105,7 @@ public class LevelTests
 		Assert.Equal("errorReloadSound", Play.Sound());
 		Assert.Equal("RELOAD", Play.Text("Reload"));
 
-		Host.Press("Fire_Button");
-		Host.Release("Fire_Button");
+		Play.Hold("Fire_Button");
 		Host.Click("Reload_Button");
 		Assert.Equal("RELOADING...", Play.Text("Reload"));
 		Host.Wait(2);
@@ -122,8 +114,7 @@ public class LevelTests
 		Assert.Equal("10 / 10", Play.Text("Ammo"));
 		Assert.Equal("RELOAD", Play.Text("Reload"));
 
-		Host.Press("Fire_Button");
-		Host.Release("Fire_Button");
+		Play.Hold("Fire_Button");
 		Host.Click("Reload_Button");
 		Host.Wait(0.5f);
 		Host.Click("Switch_Button");
@@ -146,9 +137,7 @@ public class LevelTests
 		Assert.InRange(body.eulerAngles.y, 265, 266);
 
 		// West turns left for as long as it is held.
-		Host.Press("W_Button");
-		Host.Wait(0.5f);
-		Host.Release("W_Button");
+		Play.Hold("W_Button", 0.5f);
 		Assert.Equal("W", gm.charLookDirection);
 		Assert.InRange(body.eulerAngles.y, 200, 230);
 		Assert.Equal(2, gm.turnsMade);
@@ -162,9 +151,7 @@ public class LevelTests
 		// The first robot comes in on the east: the right when facing north, the left facing south.
 		Assert.True(Play.Until(() => right.GetBool("On"), 10));
 		Assert.False(left.GetBool("On") || down.GetBool("On"));
-		Host.Press("S_Button");
-		Host.Wait(1);
-		Host.Release("S_Button");
+		Play.Hold("S_Button", 1);
 		Assert.True(left.GetBool("On"));
 		Assert.False(right.GetBool("On"));
 
@@ -172,8 +159,7 @@ public class LevelTests
 		Play.Enemies()[0].subtractHealth(100);
 		Host.Wait(0.1f);
 		Assert.False(gm.enemyOnE);
-		Host.Press("Fire_Button");
-		Host.Release("Fire_Button");
+		Play.Hold("Fire_Button");
 		Host.Wait(0.5f);
 		Assert.False(left.GetBool("On"));
 	}
@@ -296,9 +282,7 @@ public class LevelTests
 		Assert.Equal("H 1000", Play.Text("Health"));
 		Assert.Equal("inf / inf", Play.Text("Ammo"));
 		Host.Click("Switch_Button");
-		Host.Press("Fire_Button");
-		Host.Wait(0.5f);
-		Host.Release("Fire_Button");
+		Play.Hold("Fire_Button", 0.5f);
 		Assert.InRange(gm.bulletsFired, 12, 14);
 		Assert.Equal(30, gm.ammoCurrentRifle);
 

@@ -34,6 +34,14 @@ static class Play
 
 	public static string Sound() => GameObject.Find("Audio Source").GetComponent<AudioSource>().playing.name;
 
+	// A touch held for a time; none is a tap.
+	public static void Hold(string button, float seconds = 0)
+	{
+		Host.Press(button);
+		Host.Wait(seconds);
+		Host.Release(button);
+	}
+
 	public static bool Until(Func<bool> done, float seconds)
 	{
 		for (float t = 0; t < seconds && !done(); t += Host.Step)
