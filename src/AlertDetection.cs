@@ -169,11 +169,16 @@ public class AlertDetection : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only clears the zone flag; markers go dark later in OnTriggerStay, so they can stay lit
-    /// until some zone has an enemy in it.
+    /// Clears the zone flag once no enemy is left in the zone; markers go dark in OnTriggerStay,
+    /// or here when no zone has an enemy in it.
     /// </summary>
     void OnTriggerExit(Collider col) {
         if (col.gameObject.tag.Equals("Enemy")) {
+            foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy")) {
+                if (enemy.GetComponent<Collider>().bounds.Intersects(GetComponent<Collider>().bounds)) {
+                    return;
+                }
+            }
             if (gameObject.name.Equals("N_Detect")) {
                 gm.enemyOnN = false;
             } else if (gameObject.name.Equals("S_Detect")) {
@@ -182,6 +187,11 @@ public class AlertDetection : MonoBehaviour {
                 gm.enemyOnE = false;
             } else if (gameObject.name.Equals("W_Detect")) {
                 gm.enemyOnW = false;
+            }
+            if (!gm.enemyOnN && !gm.enemyOnS && !gm.enemyOnE && !gm.enemyOnW) {
+                leftAlert.SetBool("On", false);
+                rightAlert.SetBool("On", false);
+                downAlert.SetBool("On", false);
             }
         }
     }

@@ -170,18 +170,18 @@ public class GameManager : MonoBehaviour
 		// Use during combo score duration for timer on UI.
 		if (comboTime >= 0.2)
 		{
-			// Count down.
-			if (comboTime <= 7)
+			// Count down, held while paused.
+			if (!gamePaused && comboTime <= 7)
 			{
 				// Combo time drains faster the more is banked: 1x up to 7 seconds, 2x up to 12 and
 				// 3x above, so stacking kills gives diminishing extra time.
 				comboTime -= Time.deltaTime;
 			}
-			else if (comboTime <= 12)
+			else if (!gamePaused && comboTime <= 12)
 			{
 				comboTime -= Time.deltaTime * 2;
 			}
-			else
+			else if (!gamePaused)
 			{
 				comboTime -= Time.deltaTime * 3;
 			}

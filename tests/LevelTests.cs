@@ -155,13 +155,18 @@ public class LevelTests
 		Assert.True(left.GetBool("On"));
 		Assert.False(right.GetBool("On"));
 
-		// Killed, it leaves the zone; the marker goes dark when a zone is next crossed.
+		// Killed, it leaves the zone and the marker goes dark.
 		Play.Enemies()[0].subtractHealth(100);
 		Host.Wait(0.1f);
 		Assert.False(gm.enemyOnE);
-		Play.Hold("Fire_Button");
-		Host.Wait(0.5f);
 		Assert.False(left.GetBool("On"));
+
+		// Two robots in the west zone are on the right; one killed, it stays lit and pings no more.
+		Assert.True(Play.Until(() => Play.Enemies().Count(e => e.transform.position.z > 2 && e.transform.position.z < 19) == 2, 20));
+		Play.Enemies().First(e => e.transform.position.z > 2).subtractHealth(100);
+		Host.Wait(0.1f);
+		Assert.True(gm.enemyOnW && right.GetBool("On"));
+		Assert.Equal("robotDieSound1", Play.Sound());
 	}
 
 	[Fact]
