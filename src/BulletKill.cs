@@ -39,7 +39,7 @@ public class BulletKill : MonoBehaviour {
             // One effect per contact point, each removed after one second.
             foreach (ContactPoint point in col.contacts) {
                 GameObject myHit = Instantiate(bulletHit);
-                myHit.transform.transform.position = point.point;
+                myHit.transform.position = point.point;
                 Destroy(myHit, 1f);
             }
 
@@ -55,7 +55,7 @@ public class BulletKill : MonoBehaviour {
         } else if (col.collider.tag.Equals("Other")) {
             foreach (ContactPoint point in col.contacts) {
                 GameObject myHit = Instantiate(bulletHit);
-                myHit.transform.transform.position = point.point;
+                myHit.transform.position = point.point;
                 Destroy(myHit, 1f);
             }
 

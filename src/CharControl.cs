@@ -145,14 +145,12 @@ public class CharControl : MonoBehaviour {
             // The typed summary waits 4.25 seconds of unpaused time after death before the first
             // character appears, then reveals one more character every 0.065 seconds.
             if (wait4SecTimer >= 4.25f) {
-                string txt = string.Empty;
                 typeTimer += Time.deltaTime;
                 if (typeTimer >= 0.065f) {
                     // Runs up to and including the full length so the last Substring shows the
                     // whole text; one more tick stops the typing.
                     if (statCount <= statsStr.Length) {
-                        txt = statsStr.Substring (0, statCount);
-                        statsText.text = txt;
+                        statsText.text = statsStr.Substring (0, statCount);
                         statCount++;
                         typeTimer = 0;
                     } else {
@@ -371,7 +369,7 @@ public class CharControl : MonoBehaviour {
         {
             // Score is scaled by 100 and truncated to an integer before reporting, so 1082.5 is
             // sent as 108250; the int cast overflows for scores above about 21 million.
-            Social.ReportScore ((long)(int)(score*100), GooglePlayManager.LeaderBoardID, success =>
+            Social.ReportScore ((int)(score*100), GooglePlayManager.LeaderBoardID, success =>
             {
                 OnAction("Leaderboard Update:", success);
             });
@@ -381,7 +379,7 @@ public class CharControl : MonoBehaviour {
                 // Progress is kills as a percentage of each achievement's target in achieve[1],
                 // clamped to 100 below. Example: 30 kills against a target of 120 gives 25. A
                 // target that does not parse as an integer throws here.
-                float acheiveBar = ((float)gm.enemiesSlain / (float)Int32.Parse(achieve[1])) * 100;
+                float acheiveBar = ((float)gm.enemiesSlain / Int32.Parse(achieve[1])) * 100;
                 if (acheiveBar > 100)
                 {
                     acheiveBar = 100;

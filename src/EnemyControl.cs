@@ -100,7 +100,7 @@ public class EnemyControl : MonoBehaviour {
 			anim.SetBool("Attack", true);
 			attackTimer  += Time.deltaTime;
 			if(attackTimer >= 2.6f){
-				GameObject.Find("Hit_Light").GetComponent<Light>().enabled = (true);
+				GameObject.Find("Hit_Light").GetComponent<Light>().enabled = true;
 				if(gameObject.name != "Z_Bot(Clone)"){
 					myChar.attackCharacter(3);
 				} else {
@@ -120,7 +120,7 @@ public class EnemyControl : MonoBehaviour {
 		if(hitLight){
 			hitTimer += Time.deltaTime;
 			if(hitTimer >= 0.15f){
-				GameObject.Find("Hit_Light").GetComponent<Light>().enabled = (false);
+				GameObject.Find("Hit_Light").GetComponent<Light>().enabled = false;
 				hitTimer = 0;
 				hitLight = false;
 			}
@@ -172,7 +172,7 @@ public class EnemyControl : MonoBehaviour {
 	//call this function to play the death effect explosion ontop of the robot
 	//Then have the robot disappear.
 	private void playDeathExplosion(){
-		GameObject gobj = Instantiate(death_explosion) as GameObject;
+		GameObject gobj = Instantiate(death_explosion);
 		// Y is set to 0 so the explosion sits on the ground, not at the robot's pivot height.
 		gobj.transform.position = new Vector3(gameObject.transform.position.x, 0, gameObject.transform.position.z);
 		// The explosion object removes itself after 3 seconds; the robot goes immediately.

@@ -527,32 +527,32 @@ public class GameManager : MonoBehaviour
 				// reused quickly.
 				GameObject.Find("DoorN").GetComponent<Animation>().PlayQueued("DoorOpen");
 				GameObject.Find("DoorN").GetComponent<Animation>().PlayQueued("DoorClose");
-				GameObject newEnemy = Instantiate(enemy1Prefab, northSpawn.position, northSpawn.rotation, GameObject.Find("Enemies").transform) as GameObject;
+				Instantiate(enemy1Prefab, northSpawn.position, northSpawn.rotation, GameObject.Find("Enemies").transform);
 			}
 			else if (rando == 2)
 			{
 				GameObject.Find("DoorS").GetComponent<Animation>().PlayQueued("DoorOpen");
 				GameObject.Find("DoorS").GetComponent<Animation>().PlayQueued("DoorClose");
-				GameObject newEnemy = Instantiate(enemy1Prefab, southSpawn.position, southSpawn.rotation, GameObject.Find("Enemies").transform) as GameObject;
+				Instantiate(enemy1Prefab, southSpawn.position, southSpawn.rotation, GameObject.Find("Enemies").transform);
 			}
 			else if (rando == 3)
 			{
 				GameObject.Find("DoorE").GetComponent<Animation>().PlayQueued("DoorOpen");
 				GameObject.Find("DoorE").GetComponent<Animation>().PlayQueued("DoorClose");
-				GameObject newEnemy = Instantiate(enemy1Prefab, eastSpawn.position, eastSpawn.rotation, GameObject.Find("Enemies").transform) as GameObject;
+				Instantiate(enemy1Prefab, eastSpawn.position, eastSpawn.rotation, GameObject.Find("Enemies").transform);
 			}
 			else
 			{
 				GameObject.Find("DoorW").GetComponent<Animation>().PlayQueued("DoorOpen");
 				GameObject.Find("DoorW").GetComponent<Animation>().PlayQueued("DoorClose");
-				GameObject newEnemy = Instantiate(enemy1Prefab, westSpawn.position, westSpawn.rotation, GameObject.Find("Enemies").transform) as GameObject;
+				Instantiate(enemy1Prefab, westSpawn.position, westSpawn.rotation, GameObject.Find("Enemies").transform);
 			}
 		}
 		// Spawn a stronger enemy and skip round.
 		else
 		{
 			// Every third wave spawns one stronger enemy at the north door with no door animation.
-			GameObject newEnemy = Instantiate(enemy2Prefab, northSpawn.position, northSpawn.rotation, GameObject.Find("Enemies").transform) as GameObject;
+			Instantiate(enemy2Prefab, northSpawn.position, northSpawn.rotation, GameObject.Find("Enemies").transform);
 			// Setting spawnCount to one below the total makes the caller's increment end the wave
 			// after this single enemy.
 			spawnCount = enemiesToSpawn - 1;

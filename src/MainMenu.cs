@@ -56,7 +56,7 @@ public class MainMenu : MonoBehaviour
 				// depends on frame rate.
 				lightDirection *= -1;
 			}
-			else { GameObject.Find("Pointlight").GetComponent<Transform>().transform.position = new Vector3(GameObject.Find("Pointlight").GetComponent<Transform>().transform.position.x + lightDirection, GameObject.Find("Pointlight").GetComponent<Transform>().transform.position.y, GameObject.Find("Pointlight").GetComponent<Transform>().transform.position.z); }
+			else { GameObject.Find("Pointlight").transform.position = new Vector3(GameObject.Find("Pointlight").transform.position.x + lightDirection, GameObject.Find("Pointlight").transform.position.y, GameObject.Find("Pointlight").transform.position.z); }
 
 		}
 	}
@@ -180,7 +180,7 @@ public class MainMenu : MonoBehaviour
 		// Retrieve Audio volume
 		if (PlayerPrefs.HasKey("Audio"))
 		{
-			audioSlider.value = (float)PlayerPrefs.GetInt("Audio");
+			audioSlider.value = PlayerPrefs.GetInt("Audio");
 		}
 		else
 		{

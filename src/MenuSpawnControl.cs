@@ -36,7 +36,7 @@ public class MenuSpawnControl : MonoBehaviour
 		if (col.gameObject.name.Equals("Kill_Left"))
         {
 			Transform spawnLocation = GameObject.Find("LSpawn_1 (" + System.Convert.ToString(rando) + ")").GetComponent<Transform>();
-			GameObject newRobot = Instantiate(robotPrefab, spawnLocation.position, spawnLocation.rotation, GameObject.Find("Bots").transform) as GameObject;
+			GameObject newRobot = Instantiate(robotPrefab, spawnLocation.position, spawnLocation.rotation, GameObject.Find("Bots").transform);
 			// Clones need their own copy of this component so they spawn a replacement in turn,
 			// keeping the robot count steady.
 			newRobot.AddComponent<MenuSpawnControl>();
@@ -46,7 +46,7 @@ public class MenuSpawnControl : MonoBehaviour
 			// Any collision that is not Kill_Left, including with another robot, lands here and
 			// respawns on the right.
 			Transform spawnLocation = GameObject.Find("RSpawn_1 (" + System.Convert.ToString(rando) + ")").GetComponent<Transform>();
-			GameObject newRobot = Instantiate(robotPrefab, spawnLocation.position, spawnLocation.rotation, GameObject.Find("Bots").transform) as GameObject;
+			GameObject newRobot = Instantiate(robotPrefab, spawnLocation.position, spawnLocation.rotation, GameObject.Find("Bots").transform);
 			newRobot.AddComponent<MenuSpawnControl>();
         }
 
