@@ -36,57 +36,57 @@ public class AlertDetection : MonoBehaviour {
         // Only one marker is lit per frame per zone; the GetBool check keeps the ping from
         // replaying every frame while an enemy stays inside.
         if (gameObject.name.Equals("N_Detect")) {
-            if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("W") && !rightAlert.GetBool("On")) {
+            if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("W") && !rightAlert.GetBool("On")) {
                 rightAlert.SetBool("On", true);
                 gm.enemyOnN = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
-            } else if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("S") && !downAlert.GetBool("On")) {
+            } else if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("S") && !downAlert.GetBool("On")) {
                 downAlert.SetBool("On", true);
                 gm.enemyOnN = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
-            } else if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("E") && !leftAlert.GetBool("On")) {
+            } else if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("E") && !leftAlert.GetBool("On")) {
                 leftAlert.SetBool("On", true);
                 gm.enemyOnN = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
             }
         } else if (gameObject.name.Equals("S_Detect")) {
-            if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("E") && !rightAlert.GetBool("On")) {
+            if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("E") && !rightAlert.GetBool("On")) {
                 rightAlert.SetBool("On", true);
                 gm.enemyOnS = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
-            } else if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("N") && !downAlert.GetBool("On")) {
+            } else if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("N") && !downAlert.GetBool("On")) {
                 downAlert.SetBool("On", true);
                 gm.enemyOnS = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
-            } else if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("W") && !leftAlert.GetBool("On")) {
+            } else if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("W") && !leftAlert.GetBool("On")) {
                 leftAlert.SetBool("On", true);
                 gm.enemyOnS = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
             }
         } else if (gameObject.name.Equals("E_Detect")) {
-            if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("N") && !rightAlert.GetBool("On")) {
+            if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("N") && !rightAlert.GetBool("On")) {
                 rightAlert.SetBool("On", true);
                 gm.enemyOnE = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
-            } else if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("W") && !downAlert.GetBool("On")) {
+            } else if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("W") && !downAlert.GetBool("On")) {
                 downAlert.SetBool("On", true);
                 gm.enemyOnE = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
-            } else if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("S") && !leftAlert.GetBool("On")) {
+            } else if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("S") && !leftAlert.GetBool("On")) {
                 leftAlert.SetBool("On", true);
                 gm.enemyOnE = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
             }
         } else if (gameObject.name.Equals("W_Detect")) {
-            if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("S") && !rightAlert.GetBool("On")) {
+            if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("S") && !rightAlert.GetBool("On")) {
                 rightAlert.SetBool("On", true);
                 gm.enemyOnW = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
-            } else if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("E") && !downAlert.GetBool("On")) {
+            } else if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("E") && !downAlert.GetBool("On")) {
                 downAlert.SetBool("On", true);
                 gm.enemyOnW = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
-            } else if (col.GetComponent<Collider>().tag.Equals("Enemy") && gm.charLookDirection.Equals("N") && !leftAlert.GetBool("On")) {
+            } else if (col.tag.Equals("Enemy") && gm.charLookDirection.Equals("N") && !leftAlert.GetBool("On")) {
                 leftAlert.SetBool("On", true);
                 gm.enemyOnW = true;
                 audSource.PlayOneShot(pingSound, 0.5f);
