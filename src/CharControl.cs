@@ -330,7 +330,7 @@ public class CharControl : MonoBehaviour {
         // show no high score line.
         if (!gm.sandBox) {
             statsStr += "\n\nFinal Score: " + Convert.ToString (score);
-            WaitAndPrint(score);
+            ReportScoreAndAchievements(score);
         } else {
             statsStr += "\n\nFinal Score: " + Convert.ToString (score) + " (NOT RANKED)";
         }
@@ -364,7 +364,7 @@ public class CharControl : MonoBehaviour {
         Debug.Log(val + " " + success);
     }
 
-    void WaitAndPrint(float score) {
+    void ReportScoreAndAchievements(float score) {
         if (Social.localUser.authenticated)
         {
             // Score is scaled by 100 and truncated to an integer before reporting, so 1082.5 is
@@ -379,12 +379,12 @@ public class CharControl : MonoBehaviour {
                 // Progress is kills as a percentage of each achievement's target in achieve[1],
                 // clamped to 100 below. Example: 30 kills against a target of 120 gives 25. A
                 // target that does not parse as an integer throws here.
-                float acheiveBar = ((float)gm.enemiesSlain / Int32.Parse(achieve[1])) * 100;
-                if (acheiveBar > 100)
+                float achieveBar = ((float)gm.enemiesSlain / Int32.Parse(achieve[1])) * 100;
+                if (achieveBar > 100)
                 {
-                    acheiveBar = 100;
+                    achieveBar = 100;
                 }
-                Social.ReportProgress(achieve[0], acheiveBar, success =>
+                Social.ReportProgress(achieve[0], achieveBar, success =>
                 {
                     OnAction("Achievement Update:", success);
                 });

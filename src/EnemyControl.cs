@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class EnemyControl : MonoBehaviour {
 
-	private int tempHealth;
+	private int startHealth;
 	public int health;
 	public GameObject death_explosion;
 	
@@ -41,13 +41,13 @@ public class EnemyControl : MonoBehaviour {
 		bossHalfHealth = true;
 		
 		//Randomly choose a walk animation for the mob to start with at the start of the game
-		int RanWalk = Random.Range(1, 4);
+		int ranWalk = Random.Range(1, 4);
 		
-		if(RanWalk == 1){
+		if(ranWalk == 1){
 			anim.SetInteger ("Walk_Style", 1);
-		} else if(RanWalk == 2){
+		} else if(ranWalk == 2){
 			anim.SetInteger ("Walk_Style", 2);
-		} else if(RanWalk == 3){
+		} else if(ranWalk == 3){
 			anim.SetInteger ("Walk_Style", 3);
 		}
 
@@ -58,10 +58,10 @@ public class EnemyControl : MonoBehaviour {
 		} else {
 			//Boss
 			health = (gm.wave * 20) + 560;
-			// Only bosses set tempHealth; for normal enemies it stays 0, so the half-health spark
+			// Only bosses set startHealth; for normal enemies it stays 0, so the half-health spark
 			// check below also requires the boss name. Example: wave 2 boss starts at 600, sparks
 			// at 300 or below.
-			tempHealth = health;
+			startHealth = health;
 		}
 		
 		audSource = GameObject.Find("Audio Source").GetComponent<AudioSource>();
@@ -136,7 +136,7 @@ public class EnemyControl : MonoBehaviour {
 		gm.damageGiven += healthLoss;
 		
 		//Only spawns when boss is half dead, health is half, and bossHalfHealth is enabled
-		if(health <= tempHealth / 2 && bossHalfHealth && gameObject.name == "Z_Bot(Clone)")  {
+		if(health <= startHealth / 2 && bossHalfHealth && gameObject.name == "Z_Bot(Clone)")  {
 			bossHalfHealth = false;
 			GameObject sp = Instantiate(sparkPrefab, transform.position, transform.rotation, GameObject.Find("Enemies").transform);
 			// Reparenting to the robot makes the sparks follow it and be destroyed with it.

@@ -16,8 +16,8 @@ public class MenuSpawnControl : MonoBehaviour
 		robotPrefab = GameObject.Find("Menu_X_Bot");
 
         // Get range to determine random walking animation.
-		int randomeWalking = UnityEngine.Random.Range(1, 4);
-		gameObject.GetComponent<Animator>().SetInteger("Walk", randomeWalking);
+		int randomWalking = UnityEngine.Random.Range(1, 4);
+		gameObject.GetComponent<Animator>().SetInteger("Walk", randomWalking);
     }
 
     // Update is called once per frame
