@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -162,8 +163,9 @@ public class LevelTests
 		Assert.False(left.GetBool("On"));
 
 		// Two robots in the west zone are on the right; one killed, it stays lit and pings no more.
-		Assert.True(Play.Until(() => Play.Enemies().Count(e => e.transform.position.z > 2 && e.transform.position.z < 19) == 2, 20));
-		Play.Enemies().First(e => e.transform.position.z > 2).subtractHealth(100);
+		Func<EnemyControl, bool> inWest = e => e.transform.position.z > 2 && e.transform.position.z < 19;
+		Assert.True(Play.Until(() => Play.Enemies().Count(inWest) == 2, 20));
+		Play.Enemies().First(inWest).subtractHealth(100);
 		Host.Wait(0.1f);
 		Assert.True(gm.enemyOnW && right.GetBool("On"));
 		Assert.Equal("robotDieSound1", Play.Sound());
